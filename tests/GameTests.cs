@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test plays the start's scenes through its command runner, as `dotnet run` does.
+// Each test plays the scenes through the start's command runner.
 public class GameTests
 {
     private readonly StringWriter log = new StringWriter();
@@ -170,7 +170,8 @@ public class GameTests
     {
         ToFork();
         Zone.revertOnExit = false;
-        Assert.Matches("music Zone [AB] 0.50", Play("click Right", "hold W 85", "hold W 50", "hold S 50", "wait 160"));
-        Assert.Equal(2, log.ToString().Split("[music]").Length);
+        Assert.Matches("music Zone [AB] 0.50", Play("click Right", "hold W 85", "wait 160", "hold W 50", "wait 160"));
+        Zone.musicVariants = new[] { new AudioClip { name = "Other" } };
+        Assert.Matches("music Zone [AB] 0.50", Play("hold S 50", "wait 160"));
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: vectors, rotations (on System.Numerics) and the maths helpers that the scripts call.
+// Stands in for the Unity engine: vectors, rotations (on System.Numerics) and maths helpers.
 using System;
 using Numerics = System.Numerics;
 
