@@ -72,10 +72,9 @@ public class ChoiceUIManager : MonoBehaviour
 
         // Each button keeps its own index in the closure, so a click reports the option it was
         // built for.
-        int cachedIndex = index;
         btn.onClick.AddListener(() =>
         {
-            OnButtonClicked(cachedIndex);
+            OnButtonClicked(index);
         });
 
         spawnedButtons.Add(btn);
